@@ -1,6 +1,6 @@
 internal unsafe static partial class Module1 {
 #region Methods
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("gdi32.dll", EntryPoint = "GetObjectW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int GetObjectW(void* p0, int p1, void* p2);
@@ -10,80 +10,80 @@ internal static extern unsafe MASK* MaskListGet(MASK_LIST* p0, int p1);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void* OperatorNew(uint p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilGetInteger", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern int ilGetInteger(uint p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilOriginFunc", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern byte ilOriginFunc(uint p0);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void OperatorDelete(void* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilCopyPixels", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe uint ilCopyPixels(uint p0, uint p1, uint p2, uint p3, uint p4, uint p5, uint p6, uint p7, void* p8);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("gdi32.dll", EntryPoint = "DeleteObject", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int DeleteObject(void* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilInit", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern void ilInit();
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe ushort* LmStringGetText(LMSTRING* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+[System.Runtime.InteropServices.DllImportAttribute("msvcrt.dll", EntryPoint = "wcsstr", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe ushort* NativeWcsstr(ushort* p0, ushort* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilDeleteImages", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe void ilDeleteImages(uint p0, uint* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilEnable", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern byte ilEnable(uint p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilLoadImage", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe byte ilLoadImage(ushort* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "LoadBitmapW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe HBITMAP__* LoadBitmapW(HINSTANCE__* p0, ushort* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilConvertImage", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern byte ilConvertImage(uint p0, uint p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilBindImage", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern void ilBindImage(uint p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+[System.Runtime.InteropServices.DllImportAttribute("msvcrt.dll", EntryPoint = "_wtoi", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int _wtoi(ushort* p0);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void* OperatorNewArray(uint p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("DevIL.dll", EntryPoint = "ilGenImages", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe void ilGenImages(uint p0, uint* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "SendMessageW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int SendMessageW(HWND__* p0, uint p1, uint p2, int p3);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("kernel32.dll", EntryPoint = "GetCurrentDirectoryW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe uint GetCurrentDirectoryW(uint p0, ushort* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+[System.Runtime.InteropServices.DllImportAttribute("msvcrt.dll", EntryPoint = "wcsrchr", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe ushort* NativeWcsrchr(ushort* p0, ushort p1);
@@ -99,7 +99,7 @@ internal static extern unsafe LNODE* ListGet(LIST* p0, int p1);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void ListErase(LIST* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "MessageBoxW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int MessageBoxW(HWND__* p0, ushort* p1, ushort* p2, uint p3);
@@ -115,19 +115,19 @@ internal static extern unsafe HUGELNODE* HugeListGet(HUGELIST* p0, int p1);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void HugeListErase(HUGELIST* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+[System.Runtime.InteropServices.DllImportAttribute("msvcrt.dll", EntryPoint = "wcschr", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe ushort* NativeWcschr(ushort* p0, ushort p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("gdi32.dll", EntryPoint = "GetTextMetricsW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int GetTextMetricsW(HDC__* p0, tagTEXTMETRICW* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("kernel32.dll", EntryPoint = "DeleteFileW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int DeleteFileW(ushort* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("kernel32.dll", EntryPoint = "CreateDirectoryW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int CreateDirectoryW(ushort* p0, _SECURITY_ATTRIBUTES* p1);
@@ -137,19 +137,19 @@ internal static extern unsafe LMSTRING* LmStringAssign(LMSTRING* p0, LMSTRING* p
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void LmStringKill(LMSTRING* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "DrawTextW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int DrawTextW(HDC__* p0, ushort* p1, int p2, tagRECT* p3, uint p4);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+[System.Runtime.InteropServices.DllImportAttribute("msvcrt.dll", EntryPoint = "_vswprintf", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int _vswprintf(ushort* p0, ushort* p1, sbyte* p2);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "GetParent", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe HWND__* GetParent(HWND__* p0);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "IsWindowEnabled", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int IsWindowEnabled(HWND__* p0);
@@ -162,15 +162,15 @@ internal static extern unsafe void ListDestroy(LIST* p0);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void ListAssign(LIST* p0, LIST* p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "EnableWindow", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int EnableWindow(HWND__* p0, int p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "GetWindow", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe HWND__* GetWindow(HWND__* p0, uint p1);
-[System.Runtime.InteropServices.DllImportAttribute("", EntryPoint = "", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
+[System.Runtime.InteropServices.DllImportAttribute("kernel32.dll", EntryPoint = "Sleep", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern void Sleep(uint p0);
