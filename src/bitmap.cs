@@ -29,4 +29,21 @@ internal static unsafe void pb(WrpClrBitmap* wrapper) {
 internal static unsafe void pb(WrpClrBitmapData* wrapper) {
     FreeBitmapDataHandle((ad*)wrapper);
 }
+
+internal static unsafe void* BmpLock(BMP* bmp) {
+    if (BmpIsValid(bmp) == 0) {
+        return null;
+    }
+    if (*BmpLockCount(bmp) == 0) {
+        System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+        System.Drawing.Rectangle whole = new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height);
+        WrpClrBitmapData* lockData = (WrpClrBitmapData*)OperatorNew(4u);
+        NewHandle(lockData);
+        ResetBitmapData((msclr.ab*)lockData, bitmap.LockBits(whole, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat));
+        *BmpLockData(bmp) = lockData;
+        *BmpBits(bmp) = GetBitmapData((ad*)lockData).Scan0.ToPointer();
+    }
+    *BmpLockCount(bmp) = *BmpLockCount(bmp) - 1;
+    return *BmpBits(bmp);
+}
 }

@@ -7,6 +7,7 @@ internal static extern unsafe int GetObjectW(void* p0, int p1, void* p2);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe MASK* MaskListGet(MASK_LIST* p0, int p1);
+[System.Runtime.InteropServices.DllImportAttribute("libc", EntryPoint = "malloc")]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void* OperatorNew(uint p0);
@@ -18,6 +19,7 @@ internal static extern int ilGetInteger(uint p0);
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern byte ilOriginFunc(uint p0);
+[System.Runtime.InteropServices.DllImportAttribute("libc", EntryPoint = "free")]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void OperatorDelete(void* p0);
@@ -68,6 +70,7 @@ internal static extern void ilBindImage(uint p0);
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
 internal static extern unsafe int _wtoi(ushort* p0);
+[System.Runtime.InteropServices.DllImportAttribute("libc", EntryPoint = "malloc")]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void* OperatorNewArray(uint p0);
@@ -198,19 +201,19 @@ internal static unsafe ushort* wcsstr(ushort* _Str, ushort* _SubStr) {
 }
 
 private static unsafe WrpClrBitmap** BmpBitmap(BMP* bmp) {
-    return (WrpClrBitmap**)((byte*)bmp + 4);
+    return (WrpClrBitmap**)((byte*)bmp + sizeof(void*));
 }
 
 private static unsafe int* BmpLockCount(BMP* bmp) {
-    return (int*)((byte*)bmp + 8);
+    return (int*)((byte*)bmp + 2 * sizeof(void*));
 }
 
 private static unsafe WrpClrBitmapData** BmpLockData(BMP* bmp) {
-    return (WrpClrBitmapData**)((byte*)bmp + 12);
+    return (WrpClrBitmapData**)((byte*)bmp + 3 * sizeof(void*));
 }
 
 private static unsafe void** BmpBits(BMP* bmp) {
-    return (void**)((byte*)bmp + 16);
+    return (void**)((byte*)bmp + 4 * sizeof(void*));
 }
 
 internal static unsafe void ResizeBitmap(WrpClrBitmap* bitmap, int width, int height) {
