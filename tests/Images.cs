@@ -23,7 +23,7 @@ internal static unsafe class Images {
     }
 
     public static Bitmap DrawOnWhite(Drawing draw) {
-        var target = new Bitmap(10, 10);
+        var target = new Bitmap(40, 20);
         using (var graphics = Graphics.FromImage(target)) {
             graphics.Clear(Color.White);
             IntPtr hdc = graphics.GetHdc();
