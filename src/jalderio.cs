@@ -98,9 +98,6 @@ internal static extern unsafe int ListDelete(LIST* p0, LNODE* p1);
 internal static extern unsafe int ListDeleteFrom(LIST* p0, LNODE* p1);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-internal static extern unsafe LNODE* ListGet(LIST* p0, int p1);
-[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-[System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void ListErase(LIST* p0);
 [System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "MessageBoxW", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
@@ -158,13 +155,7 @@ internal static extern unsafe HWND__* GetParent(HWND__* p0);
 internal static extern unsafe int IsWindowEnabled(HWND__* p0);
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-internal static extern unsafe LIST* ListInit(LIST* p0);
-[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-[System.Security.SuppressUnmanagedCodeSecurityAttribute]
 internal static extern unsafe void ListDestroy(LIST* p0);
-[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
-[System.Security.SuppressUnmanagedCodeSecurityAttribute]
-internal static extern unsafe void ListAssign(LIST* p0, LIST* p1);
 [System.Runtime.InteropServices.DllImportAttribute("user32.dll", EntryPoint = "EnableWindow", SetLastError = true, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
 [System.Security.SuppressUnmanagedCodeSecurityAttribute]
 [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
@@ -606,7 +597,7 @@ internal static unsafe int MessageBox(HWND__* hWnd, ushort* lpText, ushort* lpCa
 }
 
 internal static unsafe int ListCount(LIST* list) {
-    return *(int*)((byte*)list + 8);
+    return *(int*)((byte*)list + 2 * sizeof(void*));
 }
 
 internal static unsafe int GetTextMetrics(HDC__* hdc, tagTEXTMETRICW* lptm) {
@@ -639,11 +630,11 @@ internal static unsafe lutl_EnableWindowTree* EnableTreeAssign(lutl_EnableWindow
 }
 
 private static unsafe HWND__** NodeWindow(lutl_EnableWindowNode* node) {
-    return (HWND__**)((byte*)node + 8);
+    return (HWND__**)((byte*)node + 2 * sizeof(void*));
 }
 
 private static unsafe int* NodeSavedState(lutl_EnableWindowNode* node) {
-    return (int*)((byte*)node + 12);
+    return (int*)((byte*)node + 3 * sizeof(void*));
 }
 
 internal static unsafe void EnableNodeSet(lutl_EnableWindowNode* node, int bEnabled) {
