@@ -43,7 +43,7 @@ internal static unsafe void* BmpLock(BMP* bmp) {
         *BmpLockData(bmp) = lockData;
         *BmpBits(bmp) = GetBitmapData((ad*)lockData).Scan0.ToPointer();
     }
-    *BmpLockCount(bmp) = *BmpLockCount(bmp) - 1;
+    *BmpLockCount(bmp) = *BmpLockCount(bmp) + 1;
     return *BmpBits(bmp);
 }
 }

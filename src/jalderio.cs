@@ -417,7 +417,7 @@ internal static unsafe void BmpFreeMemory(void* ptr) {
 
 internal static unsafe void BmpUnlock(BMP* bmp) {
     if (BmpIsValid(bmp) != 0) {
-        *BmpLockCount(bmp) = *BmpLockCount(bmp) + 1;
+        *BmpLockCount(bmp) = *BmpLockCount(bmp) - 1;
         if (*BmpLockCount(bmp) == 0) {
             System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
             System.Drawing.Imaging.BitmapData data = GetBitmapData((ad*)*BmpLockData(bmp));
