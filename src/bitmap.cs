@@ -15,19 +15,19 @@ internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, ushort* fname) {
 internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, HBITMAP__* hbitmap) {
     NewHandle(wrapper);
     try {
-        ResetBitmap((msclr.aa*)wrapper, System.Drawing.Image.FromHbitmap((System.IntPtr)hbitmap));
+        ResetBitmap((msclr.BitmapAutoRoot*)wrapper, System.Drawing.Image.FromHbitmap((System.IntPtr)hbitmap));
     } catch (System.Exception) {
     }
     return wrapper;
 }
 
 internal static unsafe void pb(WrpClrBitmap* wrapper) {
-    ResetBitmap((msclr.aa*)wrapper, null);
-    FreeBitmapHandle((ac*)wrapper);
+    ResetBitmap((msclr.BitmapAutoRoot*)wrapper, null);
+    FreeBitmapHandle((BitmapRoot*)wrapper);
 }
 
 internal static unsafe void pb(WrpClrBitmapData* wrapper) {
-    FreeBitmapDataHandle((ad*)wrapper);
+    FreeBitmapDataHandle((BitmapDataRoot*)wrapper);
 }
 
 internal static unsafe void* BmpLock(BMP* bmp) {
@@ -35,13 +35,13 @@ internal static unsafe void* BmpLock(BMP* bmp) {
         return null;
     }
     if (*BmpLockCount(bmp) == 0) {
-        System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+        System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
         System.Drawing.Rectangle whole = new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height);
         WrpClrBitmapData* lockData = (WrpClrBitmapData*)OperatorNew(4u);
         NewHandle(lockData);
-        ResetBitmapData((msclr.ab*)lockData, bitmap.LockBits(whole, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat));
+        ResetBitmapData((msclr.BitmapDataAutoRoot*)lockData, bitmap.LockBits(whole, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat));
         *BmpLockData(bmp) = lockData;
-        *BmpBits(bmp) = GetBitmapData((ad*)lockData).Scan0.ToPointer();
+        *BmpBits(bmp) = GetBitmapData((BitmapDataRoot*)lockData).Scan0.ToPointer();
     }
     *BmpLockCount(bmp) = *BmpLockCount(bmp) + 1;
     return *BmpBits(bmp);

@@ -208,14 +208,14 @@ private static unsafe void** BmpBits(BMP* bmp) {
 }
 
 internal static unsafe void ResizeBitmap(WrpClrBitmap* bitmap, int width, int height) {
-    if (GetBitmap((ac*)bitmap) != null) {
-        int currentWidth = GetBitmap((ac*)bitmap).Width;
-        int currentHeight = GetBitmap((ac*)bitmap).Height;
+    if (GetBitmap((BitmapRoot*)bitmap) != null) {
+        int currentWidth = GetBitmap((BitmapRoot*)bitmap).Width;
+        int currentHeight = GetBitmap((BitmapRoot*)bitmap).Height;
         if (currentWidth != width || currentHeight != height) {
-            System.Drawing.Bitmap source = GetBitmap((ac*)bitmap);
+            System.Drawing.Bitmap source = GetBitmap((BitmapRoot*)bitmap);
             System.Drawing.Bitmap resized = new System.Drawing.Bitmap(width, height, source.PixelFormat);
-            System.Drawing.Graphics.FromImage(resized).DrawImage(GetBitmap((ac*)bitmap), 0, 0, width, height);
-            ResetBitmap((msclr.aa*)bitmap, resized);
+            System.Drawing.Graphics.FromImage(resized).DrawImage(GetBitmap((BitmapRoot*)bitmap), 0, 0, width, height);
+            ResetBitmap((msclr.BitmapAutoRoot*)bitmap, resized);
         }
     }
 }
@@ -229,15 +229,15 @@ internal static unsafe void LoadBitmapFile(WrpClrBitmap* bitmap, ushort* filenam
     file.Close();
     System.IO.MemoryStream memory = new System.IO.MemoryStream(data);
     System.Drawing.Bitmap loaded = new System.Drawing.Bitmap(memory);
-    ResetBitmap((msclr.aa*)bitmap, loaded);
+    ResetBitmap((msclr.BitmapAutoRoot*)bitmap, loaded);
     memory.Flush();
     memory.Close();
 }
 
 internal static unsafe void BmpRelease(BMP* bmp) {
     if (*BmpLockCount(bmp) != 0) {
-        System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
-        System.Drawing.Imaging.BitmapData data = GetBitmapData((ad*)*BmpLockData(bmp));
+        System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
+        System.Drawing.Imaging.BitmapData data = GetBitmapData((BitmapDataRoot*)*BmpLockData(bmp));
         bitmap.UnlockBits(data);
         WrpClrBitmapData* lockData = *BmpLockData(bmp);
         if (lockData != null) {
@@ -260,7 +260,7 @@ internal static unsafe int BmpIsValid(BMP* bmp) {
     if (wrapper == null) {
         return 0;
     }
-    if (GetBitmap((ac*)wrapper) != null) {
+    if (GetBitmap((BitmapRoot*)wrapper) != null) {
         return 1;
     }
     return 0;
@@ -270,7 +270,7 @@ internal static unsafe void BmpGetSize(BMP* bmp, int* width, int* height) {
     *width = 0;
     *height = 0;
     if (BmpIsValid(bmp) != 0) {
-        System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+        System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
         *width = bitmap.Width;
         *height = bitmap.Height;
     }
@@ -280,7 +280,7 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y) {
     if (BmpIsValid(bmp) == 0) {
         return 1;
     }
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc).DrawImage(bitmap, x, y);
     return 0;
 }
@@ -289,7 +289,7 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y, int clipx
     if (BmpIsValid(bmp) == 0) {
         return 1;
     }
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc);
     System.Drawing.Rectangle clip = new System.Drawing.Rectangle(clipx, clipy, clipw, cliph);
     graphics.SetClip(clip);
@@ -301,7 +301,7 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y, int w, in
     if (BmpIsValid(bmp) == 0) {
         return 1;
     }
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc).DrawImage(bitmap, x, y, w, h);
     return 0;
 }
@@ -320,7 +320,7 @@ internal static unsafe int BmpLoadFile(BMP* bmp, ushort* fname) {
         }
     }
     *BmpBitmap(bmp) = wrapper;
-    if (GetBitmap((ac*)wrapper) == null) {
+    if (GetBitmap((BitmapRoot*)wrapper) == null) {
         OperatorDelete(*BmpBitmap(bmp));
         *BmpBitmap(bmp) = null;
         return 1;
@@ -350,7 +350,7 @@ internal static unsafe int BmpFromHBitmap(BMP* bmp, HBITMAP__* hbitmap) {
         }
     }
     *BmpBitmap(bmp) = wrapper;
-    if (GetBitmap((ac*)wrapper) == null) {
+    if (GetBitmap((BitmapRoot*)wrapper) == null) {
         OperatorDelete(*BmpBitmap(bmp));
         *BmpBitmap(bmp) = null;
         return 1;
@@ -376,7 +376,7 @@ internal static unsafe int BmpLoadResource(BMP* bmp, HINSTANCE__* instance, usho
         }
     }
     *BmpBitmap(bmp) = wrapper;
-    if (GetBitmap((ac*)wrapper) == null) {
+    if (GetBitmap((BitmapRoot*)wrapper) == null) {
         OperatorDelete(*BmpBitmap(bmp));
         *BmpBitmap(bmp) = null;
         DeleteObject(hbitmap);
@@ -387,13 +387,13 @@ internal static unsafe int BmpLoadResource(BMP* bmp, HINSTANCE__* instance, usho
 }
 
 internal static unsafe void BmpSetTransparent(BMP* bmp, uint colorref) {
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Color color = System.Drawing.ColorTranslator.FromWin32((int)colorref);
     bitmap.MakeTransparent(color);
 }
 
 internal static unsafe HBITMAP__* BmpGetHBitmap(BMP* bmp) {
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Color background = System.Drawing.Color.FromArgb(255, 255, 255, 255);
     return (HBITMAP__*)bitmap.GetHbitmap(background).ToPointer();
 }
@@ -402,7 +402,7 @@ internal static unsafe void BmpGetBitsPerPixel(BMP* bmp, int* bits) {
     if (BmpIsValid(bmp) == 0) {
         *bits = 0;
     } else {
-        System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+        System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
         *bits = System.Drawing.Image.GetPixelFormatSize(bitmap.PixelFormat);
     }
 }
@@ -419,8 +419,8 @@ internal static unsafe void BmpUnlock(BMP* bmp) {
     if (BmpIsValid(bmp) != 0) {
         *BmpLockCount(bmp) = *BmpLockCount(bmp) - 1;
         if (*BmpLockCount(bmp) == 0) {
-            System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
-            System.Drawing.Imaging.BitmapData data = GetBitmapData((ad*)*BmpLockData(bmp));
+            System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
+            System.Drawing.Imaging.BitmapData data = GetBitmapData((BitmapDataRoot*)*BmpLockData(bmp));
             bitmap.UnlockBits(data);
             WrpClrBitmapData* lockData = *BmpLockData(bmp);
             if (lockData != null) {
@@ -476,7 +476,7 @@ internal static unsafe int BmpGetPixel(BMP* bmp, int x, int y, uint* colorref) {
     if (BmpIsValid(bmp) == 0) {
         return 0;
     }
-    System.Drawing.Color color = GetBitmap((ac*)*BmpBitmap(bmp)).GetPixel(x, y);
+    System.Drawing.Color color = GetBitmap((BitmapRoot*)*BmpBitmap(bmp)).GetPixel(x, y);
     *colorref = (uint)color.R | ((uint)color.G | ((uint)color.B << 8)) << 8;
     return 1;
 }
@@ -485,7 +485,7 @@ internal static unsafe int BmpSetPixel(BMP* bmp, int x, int y, uint colorref) {
     if (BmpIsValid(bmp) == 0) {
         return 0;
     }
-    System.Drawing.Bitmap bitmap = GetBitmap((ac*)*BmpBitmap(bmp));
+    System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
     System.Drawing.Color color = System.Drawing.ColorTranslator.FromWin32((int)colorref);
     bitmap.SetPixel(x, y, color);
     return 1;
@@ -493,7 +493,7 @@ internal static unsafe int BmpSetPixel(BMP* bmp, int x, int y, uint colorref) {
 
 [System.Diagnostics.DebuggerStepThroughAttribute]
 [System.Security.SecurityCriticalAttribute]
-internal static unsafe void FreeBitmapHandle(ac* root) {
+internal static unsafe void FreeBitmapHandle(BitmapRoot* root) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     handle.Free();
@@ -501,7 +501,7 @@ internal static unsafe void FreeBitmapHandle(ac* root) {
 }
 
 [System.Security.SecuritySafeCriticalAttribute]
-internal static unsafe System.Drawing.Bitmap GetBitmap(ac* root) {
+internal static unsafe System.Drawing.Bitmap GetBitmap(BitmapRoot* root) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     return (System.Drawing.Bitmap)handle.Target;
@@ -509,7 +509,7 @@ internal static unsafe System.Drawing.Bitmap GetBitmap(ac* root) {
 
 [System.Security.SecurityCriticalAttribute]
 [System.Diagnostics.DebuggerStepThroughAttribute]
-internal static unsafe void FreeBitmapDataHandle(ad* root) {
+internal static unsafe void FreeBitmapDataHandle(BitmapDataRoot* root) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     handle.Free();
@@ -517,34 +517,34 @@ internal static unsafe void FreeBitmapDataHandle(ad* root) {
 }
 
 [System.Security.SecuritySafeCriticalAttribute]
-internal static unsafe System.Drawing.Imaging.BitmapData GetBitmapData(ad* root) {
+internal static unsafe System.Drawing.Imaging.BitmapData GetBitmapData(BitmapDataRoot* root) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     return (System.Drawing.Imaging.BitmapData)handle.Target;
 }
 
-internal static unsafe void ResetBitmap(msclr.aa* root, System.Drawing.Bitmap _new_ptr) {
-    if ((object)GetBitmap((ac*)root) != (object)_new_ptr) {
-        if (GetBitmap((ac*)root) != null) {
-            System.IDisposable old = GetBitmap((ac*)root);
+internal static unsafe void ResetBitmap(msclr.BitmapAutoRoot* root, System.Drawing.Bitmap _new_ptr) {
+    if ((object)GetBitmap((BitmapRoot*)root) != (object)_new_ptr) {
+        if (GetBitmap((BitmapRoot*)root) != null) {
+            System.IDisposable old = GetBitmap((BitmapRoot*)root);
             if (old != null) {
                 old.Dispose();
             }
         }
-        SetBitmap((ac*)root, _new_ptr);
+        SetBitmap((BitmapRoot*)root, _new_ptr);
     }
 }
 
-internal static unsafe void ResetBitmapData(msclr.ab* root, System.Drawing.Imaging.BitmapData _new_ptr) {
-    if ((object)GetBitmapData((ad*)root) != (object)_new_ptr) {
-        GetBitmapData((ad*)root);
-        SetBitmapData((ad*)root, _new_ptr);
+internal static unsafe void ResetBitmapData(msclr.BitmapDataAutoRoot* root, System.Drawing.Imaging.BitmapData _new_ptr) {
+    if ((object)GetBitmapData((BitmapDataRoot*)root) != (object)_new_ptr) {
+        GetBitmapData((BitmapDataRoot*)root);
+        SetBitmapData((BitmapDataRoot*)root, _new_ptr);
     }
 }
 
 [System.Diagnostics.DebuggerStepThroughAttribute]
 [System.Security.SecurityCriticalAttribute]
-internal static unsafe ac* SetBitmap(ac* root, System.Drawing.Bitmap target) {
+internal static unsafe BitmapRoot* SetBitmap(BitmapRoot* root, System.Drawing.Bitmap target) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     handle.Target = target;
@@ -553,7 +553,7 @@ internal static unsafe ac* SetBitmap(ac* root, System.Drawing.Bitmap target) {
 
 [System.Diagnostics.DebuggerStepThroughAttribute]
 [System.Security.SecurityCriticalAttribute]
-internal static unsafe ad* SetBitmapData(ad* root, System.Drawing.Imaging.BitmapData target) {
+internal static unsafe BitmapDataRoot* SetBitmapData(BitmapDataRoot* root, System.Drawing.Imaging.BitmapData target) {
     System.IntPtr pointer = new System.IntPtr(*(int*)root);
     System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)pointer;
     handle.Target = target;

@@ -35,12 +35,12 @@ internal struct WrpClrBitmapData {
 
 [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
 [System.Runtime.CompilerServices.NativeCppClassAttribute]
-internal struct ac {
+internal struct BitmapRoot {
 }
 
 [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
 [System.Runtime.CompilerServices.NativeCppClassAttribute]
-internal struct ad {
+internal struct BitmapDataRoot {
 }
 
 [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 60)]
@@ -101,11 +101,11 @@ internal struct _SECURITY_ATTRIBUTES {
 namespace msclr {
     [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
     [System.Runtime.CompilerServices.NativeCppClassAttribute]
-    internal struct aa {
+    internal struct BitmapAutoRoot {
     }
 
     [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4)]
     [System.Runtime.CompilerServices.NativeCppClassAttribute]
-    internal struct ab {
+    internal struct BitmapDataAutoRoot {
     }
 }
