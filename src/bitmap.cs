@@ -3,7 +3,7 @@ private static unsafe void NewHandle(void* root) {
     *(int*)root = (int)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
 }
 
-internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, ushort* fname) {
+internal static unsafe WrpClrBitmap* WrapperInit(WrpClrBitmap* wrapper, ushort* fname) {
     NewHandle(wrapper);
     try {
         LoadBitmapFile(wrapper, fname);
@@ -12,7 +12,7 @@ internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, ushort* fname) {
     return wrapper;
 }
 
-internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, HBITMAP__* hbitmap) {
+internal static unsafe WrpClrBitmap* WrapperInit(WrpClrBitmap* wrapper, HBITMAP__* hbitmap) {
     NewHandle(wrapper);
     try {
         ResetBitmap((msclr.BitmapAutoRoot*)wrapper, System.Drawing.Image.FromHbitmap((System.IntPtr)hbitmap));
@@ -21,12 +21,12 @@ internal static unsafe WrpClrBitmap* ox(WrpClrBitmap* wrapper, HBITMAP__* hbitma
     return wrapper;
 }
 
-internal static unsafe void pb(WrpClrBitmap* wrapper) {
+internal static unsafe void WrapperDestroy(WrpClrBitmap* wrapper) {
     ResetBitmap((msclr.BitmapAutoRoot*)wrapper, null);
     FreeBitmapHandle((BitmapRoot*)wrapper);
 }
 
-internal static unsafe void pb(WrpClrBitmapData* wrapper) {
+internal static unsafe void WrapperDestroy(WrpClrBitmapData* wrapper) {
     FreeBitmapDataHandle((BitmapDataRoot*)wrapper);
 }
 

@@ -241,7 +241,7 @@ internal static unsafe void BmpRelease(BMP* bmp) {
         bitmap.UnlockBits(data);
         WrpClrBitmapData* lockData = *BmpLockData(bmp);
         if (lockData != null) {
-            pb(lockData);
+            WrapperDestroy(lockData);
             OperatorDelete(lockData);
         }
     }
@@ -249,7 +249,7 @@ internal static unsafe void BmpRelease(BMP* bmp) {
     *BmpBits(bmp) = null;
     WrpClrBitmap* wrapper = *BmpBitmap(bmp);
     if (wrapper != null) {
-        pb(wrapper);
+        WrapperDestroy(wrapper);
         OperatorDelete(wrapper);
     }
     *BmpBitmap(bmp) = null;
@@ -312,7 +312,7 @@ internal static unsafe int BmpLoadFile(BMP* bmp, ushort* fname) {
     WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
     bool constructed = false;
     try {
-        wrapper = memory != null ? ox(memory, fname) : null;
+        wrapper = memory != null ? WrapperInit(memory, fname) : null;
         constructed = true;
     } finally {
         if (!constructed) {
@@ -342,7 +342,7 @@ internal static unsafe int BmpFromHBitmap(BMP* bmp, HBITMAP__* hbitmap) {
     WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
     bool constructed = false;
     try {
-        wrapper = memory != null ? ox(memory, hbitmap) : null;
+        wrapper = memory != null ? WrapperInit(memory, hbitmap) : null;
         constructed = true;
     } finally {
         if (!constructed) {
@@ -368,7 +368,7 @@ internal static unsafe int BmpLoadResource(BMP* bmp, HINSTANCE__* instance, usho
     WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
     bool constructed = false;
     try {
-        wrapper = memory != null ? ox(memory, hbitmap) : null;
+        wrapper = memory != null ? WrapperInit(memory, hbitmap) : null;
         constructed = true;
     } finally {
         if (!constructed) {
@@ -424,7 +424,7 @@ internal static unsafe void BmpUnlock(BMP* bmp) {
             bitmap.UnlockBits(data);
             WrpClrBitmapData* lockData = *BmpLockData(bmp);
             if (lockData != null) {
-                pb(lockData);
+                WrapperDestroy(lockData);
                 OperatorDelete(lockData);
             }
             *BmpBits(bmp) = null;
