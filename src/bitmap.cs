@@ -37,7 +37,7 @@ internal static unsafe void* BmpLock(BMP* bmp) {
     if (*BmpLockCount(bmp) == 0) {
         System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
         System.Drawing.Rectangle whole = new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height);
-        WrpClrBitmapData* lockData = (WrpClrBitmapData*)OperatorNew(4u);
+        WrpClrBitmapData* lockData = (WrpClrBitmapData*)OperatorNew((uint)sizeof(WrpClrBitmapData));
         NewHandle(lockData);
         ResetBitmapData((msclr.BitmapDataAutoRoot*)lockData, bitmap.LockBits(whole, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmap.PixelFormat));
         *BmpLockData(bmp) = lockData;

@@ -221,7 +221,7 @@ internal static unsafe void ResizeBitmap(WrpClrBitmap* bitmap, int width, int he
 }
 
 internal static unsafe void LoadBitmapFile(WrpClrBitmap* bitmap, ushort* filename) {
-    System.IO.FileStream file = new System.IO.FileStream(System.Runtime.InteropServices.Marshal.PtrToStringUni((System.IntPtr)(void*)filename), System.IO.FileMode.Open, System.IO.FileAccess.Read);
+    System.IO.FileStream file = new System.IO.FileStream(System.Runtime.InteropServices.Marshal.PtrToStringUni((System.IntPtr)filename), System.IO.FileMode.Open, System.IO.FileAccess.Read);
     int length = (int)file.Length;
     byte[] data = new byte[length];
     file.Read(data, 0, length);
@@ -281,7 +281,7 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y) {
         return 1;
     }
     System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
-    System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc).DrawImage(bitmap, x, y);
+    System.Drawing.Graphics.FromHdc((System.IntPtr)hdc).DrawImage(bitmap, x, y);
     return 0;
 }
 
@@ -290,7 +290,7 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y, int clipx
         return 1;
     }
     System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
-    System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc);
+    System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc((System.IntPtr)hdc);
     System.Drawing.Rectangle clip = new System.Drawing.Rectangle(clipx, clipy, clipw, cliph);
     graphics.SetClip(clip);
     graphics.DrawImage(bitmap, x, y);
@@ -302,14 +302,14 @@ internal static unsafe int BmpDraw(BMP* bmp, HDC__* hdc, int x, int y, int w, in
         return 1;
     }
     System.Drawing.Bitmap bitmap = GetBitmap((BitmapRoot*)*BmpBitmap(bmp));
-    System.Drawing.Graphics.FromHdc((System.IntPtr)(void*)hdc).DrawImage(bitmap, x, y, w, h);
+    System.Drawing.Graphics.FromHdc((System.IntPtr)hdc).DrawImage(bitmap, x, y, w, h);
     return 0;
 }
 
 internal static unsafe int BmpLoadFile(BMP* bmp, ushort* fname) {
     BmpRelease(bmp);
     WrpClrBitmap* wrapper;
-    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
+    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew((uint)sizeof(WrpClrBitmap));
     bool constructed = false;
     try {
         wrapper = memory != null ? WrapperInit(memory, fname) : null;
@@ -339,7 +339,7 @@ internal static unsafe int BmpResize(BMP* bmp, int new_w, int new_h) {
 internal static unsafe int BmpFromHBitmap(BMP* bmp, HBITMAP__* hbitmap) {
     BmpRelease(bmp);
     WrpClrBitmap* wrapper;
-    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
+    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew((uint)sizeof(WrpClrBitmap));
     bool constructed = false;
     try {
         wrapper = memory != null ? WrapperInit(memory, hbitmap) : null;
@@ -365,7 +365,7 @@ internal static unsafe int BmpLoadResource(BMP* bmp, HINSTANCE__* instance, usho
         return 1;
     }
     WrpClrBitmap* wrapper;
-    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew(4u);
+    WrpClrBitmap* memory = (WrpClrBitmap*)OperatorNew((uint)sizeof(WrpClrBitmap));
     bool constructed = false;
     try {
         wrapper = memory != null ? WrapperInit(memory, hbitmap) : null;
@@ -524,20 +524,16 @@ internal static unsafe System.Drawing.Imaging.BitmapData GetBitmapData(BitmapDat
 }
 
 internal static unsafe void ResetBitmap(msclr.BitmapAutoRoot* root, System.Drawing.Bitmap _new_ptr) {
-    if ((object)GetBitmap((BitmapRoot*)root) != (object)_new_ptr) {
+    if (GetBitmap((BitmapRoot*)root) != _new_ptr) {
         if (GetBitmap((BitmapRoot*)root) != null) {
-            System.IDisposable old = GetBitmap((BitmapRoot*)root);
-            if (old != null) {
-                old.Dispose();
-            }
+            GetBitmap((BitmapRoot*)root).Dispose();
         }
         SetBitmap((BitmapRoot*)root, _new_ptr);
     }
 }
 
 internal static unsafe void ResetBitmapData(msclr.BitmapDataAutoRoot* root, System.Drawing.Imaging.BitmapData _new_ptr) {
-    if ((object)GetBitmapData((BitmapDataRoot*)root) != (object)_new_ptr) {
-        GetBitmapData((BitmapDataRoot*)root);
+    if (GetBitmapData((BitmapDataRoot*)root) != _new_ptr) {
         SetBitmapData((BitmapDataRoot*)root, _new_ptr);
     }
 }
